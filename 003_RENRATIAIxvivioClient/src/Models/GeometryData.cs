@@ -1,0 +1,6 @@
+namespace RENRATIA.Ixvivio.Client.Models;
+
+public class GeometryData
+{
+
+}
