@@ -7,6 +7,7 @@ using RENRATIA.Ixvivio.Model;
 using BrideBex.Common.Allplan.Styling;
 using BrideBex.Common.Model;
 using BrideBex.Common.Settings;
+using Style = BrideBex.Common.Allplan.Styling.Style;
 
 namespace WebUI
 {

@@ -1,0 +1,12 @@
+namespace WebUI
+{
+    public enum DialogModelType
+    {
+        INFO,
+        WARNING,
+        ERROR,
+        FATAL,
+        SUCCESS,
+        BLOCKING
+    }
+}
