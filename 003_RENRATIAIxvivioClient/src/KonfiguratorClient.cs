@@ -13,7 +13,7 @@ namespace RENRATIA.Ixvivio.Client;
 
 public class KonfiguratorClient : IKonfiguratorClient
 {
-    private const string _baseUrl = "https://konfigurator.example";
+    private readonly string _baseUrl = Environment.GetEnvironmentVariable("KONFIGURATOR_URL") ?? "https://konfigurator.example";
     private readonly string _projectId;
     private readonly string _accessToken;
     private readonly System.Net.Http.HttpClient _httpClient;
