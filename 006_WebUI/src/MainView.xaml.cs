@@ -65,13 +65,13 @@ namespace WebUI
             Model.SelectTexture = SelectTexture;
             Model.Loaded?.Invoke();
 
-            if (File.Exists(LogoPath))
-                MainModel.LogoImage = new BitmapImage(new Uri(Path.GetFullPath(LogoPath)));
-            // The logo and the Show flags that the host set.
-            MainModel.NotifyProperty(string.Empty);
-
             try
             {
+                if (File.Exists(LogoPath))
+                    MainModel.LogoImage = new BitmapImage(new Uri(Path.GetFullPath(LogoPath)));
+                // The logo and the Show flags that the host set.
+                MainModel.NotifyProperty(string.Empty);
+
                 dataClient = new DataClient(Settings.Default.ProjectId, Settings.Default.AccessToken, ScanPath);
                 await dataClient.Initialize();
                 var initialData = await dataClient.GetInitialData();
