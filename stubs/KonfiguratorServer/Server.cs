@@ -45,19 +45,23 @@ namespace KonfiguratorServer
             var project = app.MapGroup("/api/project/{id}").AddEndpointFilter(async (context, next) =>
                 projectId.Equals(context.HttpContext.Request.RouteValues["id"]) ? await next(context) : Results.NotFound());
 
-            project.MapGet("", () => new
+            project.MapGet("", () =>
             {
-                name = Path.GetFileName(root),
-                is_enabled = true,
-                logo = ImageUrl(root, "logo"),
-                background = ImageUrl(root, "Background"),
-                node = Folder(root),
+                var files = AllFiles();
+                return new
+                {
+                    name = Path.GetFileName(root),
+                    is_enabled = true,
+                    logo = ImageUrl(root, "logo", files),
+                    background = ImageUrl(root, "Background", files),
+                    node = Folder(root, AllFolders(), files),
+                };
             });
 
             project.MapGet("/folder/{identifier}", (int identifier) =>
             {
                 var folders = AllFolders();
-                return identifier >= 0 && identifier < folders.Count ? Results.Ok(Folder(folders[identifier])) : Results.NotFound();
+                return identifier >= 0 && identifier < folders.Count ? Results.Ok(Folder(folders[identifier], folders, AllFiles())) : Results.NotFound();
             });
 
             project.MapGet("/capabilities", () => new
@@ -88,27 +92,22 @@ namespace KonfiguratorServer
                 .OrderBy(path => path, StringComparer.Ordinal)
                 .ToList();
 
-            string ImageUrl(string dir, string name)
+            string ImageUrl(string dir, string name, List<string> files)
             {
                 var image = IMAGE_EXTENSIONS.Select(extension => Path.Combine(dir, name + extension)).FirstOrDefault(File.Exists);
-                return image == null ? null : $"/api/project/{projectId}/files/{AllFiles().IndexOf(image)}/content";
+                return image == null ? null : $"/api/project/{projectId}/files/{files.IndexOf(image)}/content";
             }
 
-            object Folder(string dir)
+            object Folder(string dir, List<string> folders, List<string> files) => new
             {
-                var folders = AllFolders();
-                var files = AllFiles();
-                return new
-                {
-                    id = folders.IndexOf(dir),
-                    header_text = ReadText(Path.Combine(dir, "Header Text.txt")),
-                    info_text = ReadText(Path.Combine(dir, "Infotext.txt")),
-                    options = Entries(Directory.GetDirectories(dir))
-                        .Select(option => new { display = Path.GetFileName(option), id = folders.IndexOf(option), is_file = false }),
-                    image_url = ImageUrl(dir, "Bild"),
-                    files = Directory.GetFiles(dir, "*.json").Select(file => new { id = files.IndexOf(file), name = Path.GetFileName(file) }),
-                };
-            }
+                id = folders.IndexOf(dir),
+                header_text = ReadText(Path.Combine(dir, "Header Text.txt")),
+                info_text = ReadText(Path.Combine(dir, "Infotext.txt")),
+                options = Entries(Directory.GetDirectories(dir))
+                    .Select(option => new { display = Path.GetFileName(option), id = folders.IndexOf(option), is_file = false }),
+                image_url = ImageUrl(dir, "Bild", files),
+                files = Directory.GetFiles(dir, "*.json").Select(file => new { id = files.IndexOf(file), name = Path.GetFileName(file) }),
+            };
         }
 
         private static string ReadText(string path) => File.Exists(path) ? File.ReadAllText(path) : string.Empty;
