@@ -40,7 +40,9 @@ namespace RENRATIA.Ixvivio.UI
 
          Loaded += (sender, e) =>
          {
-            insertInto.Children.Add(ViewWrapper);
+            // Loaded fires again each time the palette is shown; the wrapper is added only once.
+            if (!insertInto.Children.Contains(ViewWrapper))
+               insertInto.Children.Add(ViewWrapper);
          };
 
          InitAllplanView();

@@ -82,7 +82,7 @@ public class KonfiguratorClient : IKonfiguratorClient
     public async Task<InitialData> GetInitialData()
     {
         using var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromMilliseconds(2000));
-        var response = await _httpClient.GetAsync($"{_baseUrl}/api/project/{_projectId}");
+        var response = await _httpClient.GetAsync($"{_baseUrl}/api/project/{_projectId}", cts.Token);
         response.EnsureSuccessStatusCode();
         var content = await response.Content.ReadAsStringAsync();
         var result = System.Text.Json.JsonSerializer.Deserialize<InitialData>(content, new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
@@ -144,8 +144,16 @@ public class KonfiguratorClient : IKonfiguratorClient
     public async Task<bool> IsOnline()
     {
         using var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromMilliseconds(2000));
-        var response = await _httpClient.GetAsync($"{_baseUrl}/api/status", cts.Token);
-        return response.IsSuccessStatusCode;
+        try
+        {
+            var response = await _httpClient.GetAsync($"{_baseUrl}/api/status", cts.Token);
+            return response.IsSuccessStatusCode;
+        }
+        catch (Exception e) when (e is System.Net.Http.HttpRequestException || e is OperationCanceledException)
+        {
+            // Unreachable host or timeout: offline.
+            return false;
+        }
     }
 
     private async Task GetCapabilities()

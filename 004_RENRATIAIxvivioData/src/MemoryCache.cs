@@ -16,6 +16,6 @@ namespace RENRATIA.Ixvivio.Data
 
         public FolderNode GetEntry(string key) => _cache[key];
 
-        public void Store(string key, FolderNode model) => _cache.Add(key, model);
+        public void Store(string key, FolderNode model) => _cache[key] = model;
     }
 }

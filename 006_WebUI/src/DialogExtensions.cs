@@ -31,6 +31,8 @@ namespace WebUI
 
         private static bool _isInitialized = false;
 
+        private static DialogView currentView;
+
         /// <summary>
         /// Until Init runs, requests only pile up in Dialogs. Init then shows the first pending
         /// one.
@@ -42,9 +44,14 @@ namespace WebUI
         }
 
         /// <summary>
-        /// Closing hands off to ShowDialog, which pops and shows the next pending model, if any.
+        /// Closing closes the shown dialog, then hands off to ShowDialog, which pops and shows the
+        /// next pending model, if any.
         /// </summary>
-        private static void CloseDialog() => ShowDialog();
+        private static void CloseDialog()
+        {
+            currentView?.Close();
+            ShowDialog();
+        }
         private static void ShowDialog()
         {
             lock (DialogLock)
@@ -67,9 +74,11 @@ namespace WebUI
                     // Subscribed before the modal loop starts, so the view's buttons reach
                     // CloseDialog through the model.
                     model.Closed += CloseDialog;
+                    currentView = view;
                     // Blocks until the window closes. The lock is re-entrant on the same thread,
                     // so CloseDialog from a button can enter it again.
                     view.ShowDialog();
+                    currentView = null;
                 }
                 catch (Exception)
                 {

@@ -25,12 +25,20 @@ namespace WebUI
             DependencyProperty.Register("SharedModel", typeof(RenratiaIxvivioModel), MethodBase.GetCurrentMethod().DeclaringType,
                 new PropertyMetadata((obj, args) =>
                 {
-                    // Hooks the newly assigned model so its styles are restored when it loads and
-                    // saved before it unloads.
+                    // Unhooks the previous model and hooks the newly assigned one, if any, so its
+                    // styles are restored when it loads and saved before it unloads.
                     if (obj is StyleView view)
                     {
-                        view.SharedModel.Loaded += view.Model_Loaded;
-                        view.SharedModel.Unloading += view.Unloading;
+                        if (args.OldValue is RenratiaIxvivioModel oldModel)
+                        {
+                            oldModel.Loaded -= view.Model_Loaded;
+                            oldModel.Unloading -= view.Unloading;
+                        }
+                        if (view.SharedModel != null)
+                        {
+                            view.SharedModel.Loaded += view.Model_Loaded;
+                            view.SharedModel.Unloading += view.Unloading;
+                        }
                         view.NotifyProperty("SharedModel");
                     }
                 }));

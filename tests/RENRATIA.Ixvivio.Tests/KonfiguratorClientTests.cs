@@ -30,13 +30,13 @@ namespace RENRATIA.Ixvivio.Tests
         public async Task DisposeAsync() => await server.DisposeAsync();
 
         [Fact]
-        public async Task IsOnlineWhileTheServiceRunsAndThrowsWithNothingListening()
+        public async Task IsOnlineWhileTheServiceRunsAndOfflineWithNothingListening()
         {
             Assert.True(await new KonfiguratorClient(PROJECT_ID, ACCESS_TOKEN).IsOnline());
 
             await server.StopAsync();
 
-            await Assert.ThrowsAsync<HttpRequestException>(() => new KonfiguratorClient(PROJECT_ID, ACCESS_TOKEN).IsOnline());
+            Assert.False(await new KonfiguratorClient(PROJECT_ID, ACCESS_TOKEN).IsOnline());
         }
 
         [Fact]
