@@ -3,9 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
+using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Text.Json;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Media.Imaging;
 
@@ -16,14 +18,14 @@ public class KonfiguratorClient : IKonfiguratorClient
     private readonly string _baseUrl = Environment.GetEnvironmentVariable("KONFIGURATOR_URL") ?? "https://konfigurator.example";
     private readonly string _projectId;
     private readonly string _accessToken;
-    private readonly System.Net.Http.HttpClient _httpClient;
+    private readonly HttpClient _httpClient;
     private IDictionary<string, bool> _features = null;
 
     public KonfiguratorClient(string projectId, string accessToken)
     {
         _projectId = projectId;
         _accessToken = accessToken;
-        _httpClient = new System.Net.Http.HttpClient();
+        _httpClient = new HttpClient();
         _httpClient.DefaultRequestHeaders.Clear();
         _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _accessToken);
     }
@@ -33,7 +35,7 @@ public class KonfiguratorClient : IKonfiguratorClient
         var response = await _httpClient.GetAsync($"{_baseUrl}/api/project/{_projectId}/folder/{identifier}");
         response.EnsureSuccessStatusCode();
         var content = await response.Content.ReadAsStringAsync();
-        var result = System.Text.Json.JsonSerializer.Deserialize<FolderNode>(content, new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+        var result = JsonSerializer.Deserialize<FolderNode>(content, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
         // client-side natural sort
         var comparer = LongArrayComparer();
         if (result?.Options != null)
@@ -81,11 +83,11 @@ public class KonfiguratorClient : IKonfiguratorClient
 
     public async Task<InitialData> GetInitialData()
     {
-        using var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromMilliseconds(2000));
+        using var cts = new CancellationTokenSource(TimeSpan.FromMilliseconds(2000));
         var response = await _httpClient.GetAsync($"{_baseUrl}/api/project/{_projectId}", cts.Token);
         response.EnsureSuccessStatusCode();
         var content = await response.Content.ReadAsStringAsync();
-        var result = System.Text.Json.JsonSerializer.Deserialize<InitialData>(content, new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+        var result = JsonSerializer.Deserialize<InitialData>(content, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
         var comparer = LongArrayComparer();
         if (result?.Node?.Options != null)
             result.Node.Options = result.Node.Options
@@ -97,8 +99,8 @@ public class KonfiguratorClient : IKonfiguratorClient
     }
 
     // helper: lexicographic compare for arrays of longs (natural order)
-    private static System.Collections.Generic.IComparer<long[]> LongArrayComparer()
-        => System.Collections.Generic.Comparer<long[]>.Create((a, b) =>
+    private static IComparer<long[]> LongArrayComparer()
+        => Comparer<long[]>.Create((a, b) =>
         {
             if (a == b) return 0;
             if (a == null) return 1;
@@ -117,10 +119,10 @@ public class KonfiguratorClient : IKonfiguratorClient
     private static long[] GetNumericParts(string s)
     {
         if (string.IsNullOrEmpty(s)) return new long[] { long.MaxValue };
-        var matches = System.Text.RegularExpressions.Regex.Matches(s, @"\d[\d'.,\s]*\d|\d").Cast<System.Text.RegularExpressions.Match>();
+        var matches = Regex.Matches(s, @"\d[\d'.,\s]*\d|\d").Cast<Match>();
         var nums = matches.Select(m =>
         {
-            var digits = System.Text.RegularExpressions.Regex.Replace(m.Value, @"[^\d]", "");
+            var digits = Regex.Replace(m.Value, @"[^\d]", "");
             return long.TryParse(digits, out var v) ? v : long.MaxValue;
         }).ToArray();
         return nums.Length > 0 ? nums : new long[] { long.MaxValue };
@@ -143,13 +145,13 @@ public class KonfiguratorClient : IKonfiguratorClient
 
     public async Task<bool> IsOnline()
     {
-        using var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromMilliseconds(2000));
+        using var cts = new CancellationTokenSource(TimeSpan.FromMilliseconds(2000));
         try
         {
             var response = await _httpClient.GetAsync($"{_baseUrl}/api/status", cts.Token);
             return response.IsSuccessStatusCode;
         }
-        catch (Exception e) when (e is System.Net.Http.HttpRequestException || e is OperationCanceledException)
+        catch (Exception e) when (e is HttpRequestException || e is OperationCanceledException)
         {
             // Unreachable host or timeout: offline.
             return false;
@@ -161,7 +163,7 @@ public class KonfiguratorClient : IKonfiguratorClient
         var response = await _httpClient.GetAsync($"{_baseUrl}/api/project/{_projectId}/capabilities");
         response.EnsureSuccessStatusCode();
         var content = await response.Content.ReadAsStringAsync();
-        var result = System.Text.Json.JsonSerializer.Deserialize<CapabilitiesResponse>(content, new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+        var result = JsonSerializer.Deserialize<CapabilitiesResponse>(content, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
 
         var r = result?.Capabilities ?? Enumerable.Empty<CapabilityModel>();
         _features = r.ToDictionary(x => x.Identifier, x => x.Enabled);
@@ -176,7 +178,7 @@ public class KonfiguratorClient : IKonfiguratorClient
 
         var entries = await GetEntry(folderId);
 
-        await Task.WhenAll(entries.Files.Select(async file => await SaveFile(file.Id.ToString(), savePath)));
+        await Task.WhenAll(entries.Files.Select(file => SaveFile(file.Id.ToString(), savePath)));
     }
 
     public async Task<string> SaveFile(string fileId, string savePath)

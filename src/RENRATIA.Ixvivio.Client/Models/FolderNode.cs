@@ -32,7 +32,7 @@ namespace RENRATIA.Ixvivio.Client.Models
 
 
 
-        [JsonIncludeAttribute]
+        [JsonInclude]
         public BitmapImage BitmapImage { get; set; } = null;
 
         public int GeometryFileCount
