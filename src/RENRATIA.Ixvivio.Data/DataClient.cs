@@ -90,15 +90,13 @@ namespace RENRATIA.Ixvivio.Data
             var infoTextPath = Path.Combine(dirPath, INFO_TEXT_FILE_NAME);
             if (File.Exists(infoTextPath))
             {
-                var infoText = File.ReadAllText(infoTextPath);
-                result.InfoText = infoText;
+                result.InfoText = File.ReadAllText(infoTextPath);
             }
 
             var headerTextPath = Path.Combine(dirPath, HEADER_TEXT_FILE_NAME);
             if (File.Exists(headerTextPath))
             {
-                var headerText = File.ReadAllText(headerTextPath);
-                result.Header = headerText;
+                result.Header = File.ReadAllText(headerTextPath);
             }
 
             var dirs = Directory.GetDirectories(dirPath);
@@ -115,17 +113,17 @@ namespace RENRATIA.Ixvivio.Data
                 .ToList();
 
             var jsonFiles = Directory.GetFiles(dirPath, JSON_SEARCH_PATTERN);
-            var geometories = new List<FileModel>();
+            var geometries = new List<FileModel>();
             foreach (var file in jsonFiles)
             {
-                geometories.Add(new FileModel
+                geometries.Add(new FileModel
                 {
                     Name = file,
                 });
             }
 
             result.Image = GetLocalImage(dirPath, "Bild");
-            result.Files = geometories;
+            result.Files = geometries;
 
             return result;
         }

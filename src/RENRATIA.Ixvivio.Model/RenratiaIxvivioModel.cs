@@ -81,12 +81,11 @@ namespace RENRATIA.Ixvivio.Model
             }
             else
             {
-                var Test = new Dictionary<string, object>()
+                ProductName.Add(new Dictionary<string, object>()
                 {
                     {"Value", value },
                     {"Level", level }
-                };
-                ProductName.Add(Test);
+                });
             }
         }
 
