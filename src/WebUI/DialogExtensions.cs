@@ -14,20 +14,7 @@ namespace WebUI
         private static Stack<DialogModel> Dialogs { get; set; } = new Stack<DialogModel>();
         private static readonly object DialogLock = new object();
 
-        private static bool isDialogVisible
-        {
-            get
-            {
-                try
-                {
-                    return false;
-                }
-                catch (Exception)
-                {
-                    return false;
-                }
-            }
-        }
+        private static bool isDialogVisible => false;
 
         private static bool _isInitialized = false;
 
@@ -37,7 +24,7 @@ namespace WebUI
         /// Until Init runs, requests only pile up in Dialogs. Init then shows the first pending
         /// one.
         /// </summary>
-        public static void Init(this MainView e)
+        public static void Init(this MainView mainView)
         {
             _isInitialized = true;
             ShowDialog();
@@ -86,31 +73,31 @@ namespace WebUI
             }
         }
 
-        public static void ShowInfoDialog(this MainView e, string title, string description, Action ok, Action cancel = null)
-            => e.ShowDialog(DialogModelType.INFO, title, description, ok, cancel);
+        public static void ShowInfoDialog(this MainView mainView, string title, string description, Action ok, Action cancel = null)
+            => mainView.ShowDialog(DialogModelType.INFO, title, description, ok, cancel);
 
-        public static void ShowWarningDialog(this MainView e, string title, string description, Action ok, Action cancel = null)
-            => e.ShowDialog(DialogModelType.WARNING, title, description, ok, cancel);
+        public static void ShowWarningDialog(this MainView mainView, string title, string description, Action ok, Action cancel = null)
+            => mainView.ShowDialog(DialogModelType.WARNING, title, description, ok, cancel);
 
-        public static void ShowErrorDialog(this MainView e, string title, string description, Action ok, Action cancel = null)
-            => e.ShowDialog(DialogModelType.ERROR, title, description, ok, cancel);
+        public static void ShowErrorDialog(this MainView mainView, string title, string description, Action ok, Action cancel = null)
+            => mainView.ShowDialog(DialogModelType.ERROR, title, description, ok, cancel);
 
-        public static void ShowFatalDialog(this MainView e, string title, string description, Action ok, Action cancel = null)
-            => e.ShowDialog(DialogModelType.FATAL, title, description, ok, cancel);
+        public static void ShowFatalDialog(this MainView mainView, string title, string description, Action ok, Action cancel = null)
+            => mainView.ShowDialog(DialogModelType.FATAL, title, description, ok, cancel);
 
-        public static void ShowSuccessDialog(this MainView e, string title, string description, Action ok, Action cancel = null)
-            => e.ShowDialog(DialogModelType.SUCCESS, title, description, ok, cancel);
+        public static void ShowSuccessDialog(this MainView mainView, string title, string description, Action ok, Action cancel = null)
+            => mainView.ShowDialog(DialogModelType.SUCCESS, title, description, ok, cancel);
 
         /// <summary>
         /// No callbacks are passed, so neither button is shown.
         /// </summary>
-        public static void ShowBlockingDialog(this MainView e, string title, string description)
-            => e.ShowDialog(DialogModelType.BLOCKING, title, description, null, null);
+        public static void ShowBlockingDialog(this MainView mainView, string title, string description)
+            => mainView.ShowDialog(DialogModelType.BLOCKING, title, description, null, null);
 
-        public static void HideDialog(this MainView e)
+        public static void HideDialog(this MainView mainView)
             => CloseDialog();
 
-        private static void ShowDialog(this MainView e, DialogModelType type, string title, string description, Action ok = null, Action cancel = null)
+        private static void ShowDialog(this MainView mainView, DialogModelType type, string title, string description, Action ok = null, Action cancel = null)
         {
             DialogModel model = new DialogModel(type) { Title = title, Description = description, OkPressed = ok, CancelPressed = cancel };
             Dialogs.Push(model);

@@ -30,7 +30,7 @@ namespace WebUI
             // once.
             EventManager.RegisterClassHandler(typeof(TextBox), UIElement.GotFocusEvent, new RoutedEventHandler(TextBox_GotFocus));
             EventManager.RegisterClassHandler(typeof(TextBox), UIElement.KeyUpEvent, new RoutedEventHandler(TextBox_KeyUpEvent));
-            EventManager.RegisterClassHandler(typeof(ComboBox), UIElement.MouseLeftButtonUpEvent, new RoutedEventHandler(TextBox_MouseUpEvent));
+            EventManager.RegisterClassHandler(typeof(ComboBox), UIElement.MouseLeftButtonUpEvent, new RoutedEventHandler(ComboBox_MouseUpEvent));
             // handledEventsToo is true, so this runs even when the TextBox has already marked the
             // event handled.
             EventManager.RegisterClassHandler(typeof(TextBox), UIElement.GotMouseCaptureEvent, new RoutedEventHandler(OnGotMouseCapture), true);
@@ -82,7 +82,7 @@ namespace WebUI
             }
         }
 
-        private static void TextBox_MouseUpEvent(object sender, RoutedEventArgs e)
+        private static void ComboBox_MouseUpEvent(object sender, RoutedEventArgs e)
         {
             if (e is not MouseEventArgs _)
                 return;
